@@ -86,6 +86,9 @@ public class Settings_UI : MonoBehaviour
         // Listening for back button click
         back_button.onClick.AddListener(OnBackButtonClick);
 
+        // Listening for quit button click
+        quit_button.onClick.AddListener(Application.Quit);
+
         // Assigning the dropdown value fires OnDropdownValueChanged only when the index differs
         // from the current one, so ChangeLanguage below is still needed for the unchanged case.
         language_dropdown.value = Settings.GetLanguageIndex();
@@ -99,6 +102,9 @@ public class Settings_UI : MonoBehaviour
         // reacts to popups opened elsewhere.
         GlobalEvents.OnAnyWindowOpenedEvent += DisableAllInteractableUIElements;
         GlobalEvents.OnAnyWindowClosedEvent += EnableAllInteractableUIElements;
+
+        // Telling the Tab controller which input fields this window has, in Tab order
+        GlobalEvents.FireOnShowingSomethingWithInputFields(new GlobalEvents.InputFieldsList(new List<TMP_InputField> { blue_team_bonus_amount_input, red_team_bonus_amount_input, max_team_disparity_input }));
 
         // OnEnable runs before Start on the first activation, so the language may be applied twice
         // then; later activations rely on this call alone.
