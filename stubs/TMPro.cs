@@ -24,14 +24,7 @@ namespace TMPro
         public string text
         {
             get => current_text;
-            set
-            {
-                if (current_text != value)
-                {
-                    current_text = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
+            set => onValueChanged.Change(ref current_text, value);
         }
 
         public void Select()
@@ -60,14 +53,7 @@ namespace TMPro
         public int value
         {
             get => current_value;
-            set
-            {
-                if (current_value != value)
-                {
-                    current_value = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
+            set => onValueChanged.Change(ref current_value, value);
         }
     }
 }

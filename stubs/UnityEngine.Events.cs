@@ -1,4 +1,6 @@
 // A stand-in for Unity's UnityEngine.Events, not the engine: events that call their listeners in order.
+using System.Collections.Generic;
+
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
@@ -35,6 +37,16 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             listeners?.Invoke(arg0);
+        }
+
+        // The controls' setters: stores the value and calls the listeners, only on a change
+        internal void Change(ref T0 field, T0 value)
+        {
+            if (!EqualityComparer<T0>.Default.Equals(field, value))
+            {
+                field = value;
+                Invoke(value);
+            }
         }
     }
 }

@@ -23,14 +23,7 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get => is_on;
-            set
-            {
-                if (is_on != value)
-                {
-                    is_on = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
+            set => onValueChanged.Change(ref is_on, value);
         }
     }
 
@@ -43,15 +36,7 @@ namespace UnityEngine.UI
         public float value
         {
             get => current_value;
-            set
-            {
-                float clamped = Math.Clamp(value, 0f, 1f);
-                if (current_value != clamped)
-                {
-                    current_value = clamped;
-                    onValueChanged.Invoke(clamped);
-                }
-            }
+            set => onValueChanged.Change(ref current_value, Math.Clamp(value, 0f, 1f));
         }
     }
 }
