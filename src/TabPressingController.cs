@@ -70,12 +70,13 @@ public class TabPressingController : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing unless the field recorded by SetCurrentInputField still has focus.
+    /// Does nothing unless the field recorded by SetCurrentInputField still has focus and a window
+    /// has listed its fields.
     /// </summary>
     private void SwitchCursorToTheNextWindow()
     {
-        // If inputfield is selected and it's focused
-        if (currently_selected_unput_field != null && currently_selected_unput_field.isFocused)
+        // If inputfield is selected and it's focused, and there is a field to move to
+        if (currently_selected_unput_field != null && currently_selected_unput_field.isFocused && input_fields_list.Count > 0)
         {
             // If the current field is not in the list, IndexOf gives -1 and the first field is
             // selected; with 3 fields, index 2 wraps to 0.

@@ -176,6 +176,10 @@ public class JobTests : IDisposable
         Tab();
         Tab();
         Assert.True(fields[0].isFocused);
+        // A window with no fields leaves the focus where it is
+        GlobalEvents.FireOnShowingSomethingWithInputFields(new GlobalEvents.InputFieldsList(new List<TMP_InputField>()));
+        Tab();
+        Assert.True(fields[0].isFocused);
     }
 
     [Fact]
