@@ -12,9 +12,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One short test a job through the example's scene, then the rules that the jobs rest on.
+/// One short test of each thing the game does, through the example's scene, then the rules these rest on.
 /// </summary>
-public class JobTests : IDisposable
+public class GameTests : IDisposable
 {
     private const string TAB = "<Keyboard>/tab";
     private const string BLUE_FIELD = "blue_team_bonus_amount_input";
@@ -23,7 +23,7 @@ public class JobTests : IDisposable
     private Scene scene;
     private StringWriter speaker = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         // Each test starts from valid numbers and hears the effects source
         Settings.SetBonusPointsForBlue(0);
